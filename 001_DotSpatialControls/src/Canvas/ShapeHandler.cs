@@ -1,0 +1,7 @@
+namespace DotSpatial.Controls.Canvas
+{
+    /// <summary>
+    /// Callback that receives one canvas shape.
+    /// </summary>
+    public delegate void ShapeHandler(ICanvasShape shape);
+}

@@ -1,0 +1,13 @@
+namespace DotSpatial.Controls
+{
+    /// <summary>
+    /// Holds no state or behaviour.
+    /// </summary>
+    public class MapTrackingLayer
+    {
+        public MapTrackingLayer()
+        {
+
+        }
+    }
+}
