@@ -146,9 +146,9 @@ namespace DotSpatial.Controls
                 {
                     if (result.IsEmpty())
                     {
-                        // This keeps a reference to the first shape's own Extent. If Extent is a
-                        // reference type, the next ExpandToInclude grows that shape's extent too.
-                        result = shape.Extent;
+                        // A copy of the first shape's Extent, so that growing it leaves the
+                        // shape's own extent as it is.
+                        result = new Extent(shape.Extent.MinX, shape.Extent.MinY, shape.Extent.MaxX, shape.Extent.MaxY);
                     }
                     else
                     {

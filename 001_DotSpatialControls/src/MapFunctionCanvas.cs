@@ -1,6 +1,6 @@
 using DotSpatial.Controls.Canvas;
 using DotSpatial.Data;
-using GeoAPI.Geometries;
+using Coordinate = NetTopologySuite.Geometries.Coordinate;
 using System;
 using System.Drawing;
 using System.Windows.Forms;

@@ -1,5 +1,5 @@
 using DotSpatial.Controls.Canvas;
-using GeoAPI.Geometries;
+using Coordinate = NetTopologySuite.Geometries.Coordinate;
 using System.Drawing;
 using System.IO;
 using System.Windows.Forms;

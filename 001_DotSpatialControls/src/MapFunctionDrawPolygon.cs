@@ -7,7 +7,7 @@ using System.Linq;
 using System.Windows.Forms;
 using DotSpatial.Controls.Canvas;
 using DotSpatial.Symbology;
-using GeoAPI.Geometries;
+using Coordinate = NetTopologySuite.Geometries.Coordinate;
 
 namespace DotSpatial.Controls
 {

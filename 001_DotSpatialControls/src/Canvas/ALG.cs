@@ -1,11 +1,12 @@
 using DotSpatial.Projections;
-using GeoAPI.Geometries;
+using Coordinate = NetTopologySuite.Geometries.Coordinate;
 using NetTopologySuite.Algorithm;
 using NetTopologySuite.Geometries;
 using System;
 using System.Collections.Generic;
 using System.Drawing;
 using System.Drawing.Drawing2D;
+using Point = System.Drawing.Point;
 using System.Linq;
 
 namespace DotSpatial.Controls.Canvas
@@ -220,7 +221,7 @@ namespace DotSpatial.Controls.Canvas
                 coords[i / 2] = new Coordinate(temp[i], temp[i + 1]);
             }
 
-            double area = Math.Abs(CGAlgorithms.SignedArea(coords));
+            double area = Math.Abs(Area.OfRingSigned(coords));
 
             //不同坐标系单位之间的转换
             if (epsg != null)

@@ -5,7 +5,7 @@ using System.Drawing.Drawing2D;
 using DotSpatial.Data;
 using DotSpatial.Projections;
 using DotSpatial.Symbology;
-using GeoAPI.Geometries;
+using Coordinate = NetTopologySuite.Geometries.Coordinate;
 using Newtonsoft.Json;
 
 namespace DotSpatial.Controls.Canvas

@@ -5,7 +5,7 @@ using System.Drawing;
 using System.Linq;
 using DotSpatial.Data;
 using DotSpatial.Projections;
-using GeoAPI.Geometries;
+using Coordinate = NetTopologySuite.Geometries.Coordinate;
 using Newtonsoft.Json;
 
 namespace DotSpatial.Controls.Canvas
@@ -159,7 +159,7 @@ namespace DotSpatial.Controls.Canvas
             GeoFeature feature = new GeoFeature(polygon);
             GeoFeatureCollection fc = new GeoFeatureCollection(new GeoFeature[] {feature});
             // Properties are left out of the output when empty, because of
-            // ShouldSerializeProperties.
+            // ShouldSerializeproperties.
             string s = JsonConvert.SerializeObject(fc);
             return s;
         }

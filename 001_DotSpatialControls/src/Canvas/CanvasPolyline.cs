@@ -1,5 +1,5 @@
 using DotSpatial.Projections;
-using GeoAPI.Geometries;
+using Coordinate = NetTopologySuite.Geometries.Coordinate;
 using System;
 using System.Collections.Generic;
 

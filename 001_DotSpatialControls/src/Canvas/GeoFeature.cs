@@ -25,7 +25,7 @@ namespace DotSpatial.Controls.Canvas
         /// <summary>
         /// Newtonsoft calls this ShouldSerialize method to leave out an empty properties object.
         /// </summary>
-        public bool ShouldSerializeProperties()
+        public bool ShouldSerializeproperties()
         {
             return properties.Count > 0;
         }

@@ -1,5 +1,5 @@
 using System.Linq;
-using GeoAPI.Geometries;
+using Coordinate = NetTopologySuite.Geometries.Coordinate;
 
 namespace DotSpatial.Controls.Canvas
 {

@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using DotSpatial.Data;
 using DotSpatial.Projections;
-using GeoAPI.Geometries;
+using Coordinate = NetTopologySuite.Geometries.Coordinate;
 
 namespace DotSpatial.Controls.Canvas
 {
