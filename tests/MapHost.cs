@@ -4,6 +4,10 @@ using System.Reflection;
 using System.Windows.Forms;
 using DotSpatial.Controls;
 using DotSpatial.Data;
+using Xunit;
+
+// Two threads making controls at once crash Mono's Windows Forms in fontconfig: the tests run one at a time.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
 
 namespace Tests
 {
