@@ -156,6 +156,29 @@ namespace Tests
         }
 
         [Fact]
+        public void FrameReprojectsTheViewAndShapesOrNothing()
+        {
+            using (var host = new MapHost())
+            {
+                var frame = (MapFrame)host.Map.MapFrame;
+                CanvasPolygon polygon = Square(0, 0, 1);
+                frame.CanvasLayer.AddShape(polygon, false);
+                frame.ViewExtents = new Extent(-180, -90, 180, 90);
+                Assert.ThrowsAny<Exception>(() => frame.Reproject(WebMercator));
+                Assert.Equal(1, polygon.Coordinates[1].X);
+                Assert.Equal(-180, frame.ViewExtents.MinX);
+                Assert.True(frame.Projection.IsLatLon);
+
+                frame.ViewExtents = new Extent(-40, -20, 40, 60);
+                frame.Reproject(WebMercator);
+                Assert.Equal(111319.49, polygon.Coordinates[1].X, 2);
+                Assert.Equal(-4452779.63, frame.ViewExtents.MinX, 2);
+                Assert.Equal(8399737.89, frame.ViewExtents.MaxY, 2);
+                Assert.Equal(WebMercator, frame.Projection);
+            }
+        }
+
+        [Fact]
         public void GeoJsonOfPolygonAndCircle()
         {
             using (var host = new MapHost())

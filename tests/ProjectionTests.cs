@@ -18,6 +18,7 @@ namespace Tests
         [InlineData(15, 0, "+proj=utm +zone=33 +datum=WGS84 +units=m +no_defs", 500000, 0)]
         [InlineData(10, -50, "+proj=utm +zone=32 +south +datum=WGS84 +units=m +no_defs", 571666.45, 4460890.18)]
         [InlineData(10, 50, "+proj=merc +lat_ts=40 +ellps=WGS84", 853938.57, 4919853.64)]
+        [InlineData(16, 45, "+proj=utm +zone=33 +ellps=intl +units=m +no_defs", 578818.96, 4983529.51)]
         public void ReprojectPointsFromWgs84(double x, double y, string target, double expectedX, double expectedY)
         {
             double[] input = { x, y };
@@ -32,7 +33,8 @@ namespace Tests
         {
             var error = Assert.Throws<NotSupportedException>(() => ProjectionInfo.FromProj4String("+proj=lcc +lat_1=33 +datum=WGS84"));
             Assert.Contains("lcc", error.Message);
-            Assert.Throws<NotSupportedException>(() => ProjectionInfo.FromProj4String("+proj=utm +zone=33 +ellps=intl"));
+            Assert.Contains("airy", Assert.Throws<NotSupportedException>(() => ProjectionInfo.FromProj4String("+proj=utm +zone=33 +ellps=airy")).Message);
+            Assert.Contains("towgs84", Assert.Throws<NotSupportedException>(() => ProjectionInfo.FromProj4String("+proj=utm +zone=33 +towgs84=-87,-98,-121")).Message);
         }
 
         [Fact]

@@ -90,13 +90,14 @@ namespace DotSpatial.Controls
         }
 
         /// <summary>
-        /// Reprojects the canvas shapes and the view extent, then takes the target projection.
+        /// Reprojects the view extent and the canvas shapes, then takes the target projection.
+        /// The view extent goes first, so that a view the target can't hold changes nothing.
         /// </summary>
         public void Reproject(ProjectionInfo targetProjection)
         {
-            CanvasLayer.Reproject(targetProjection);
             Coordinate min = Canvas.ALG.Instance.ReProjectCoordinate(new Coordinate(ViewExtents.MinX, ViewExtents.MinY), Projection, targetProjection);
             Coordinate max = Canvas.ALG.Instance.ReProjectCoordinate(new Coordinate(ViewExtents.MaxX, ViewExtents.MaxY), Projection, targetProjection);
+            CanvasLayer.Reproject(targetProjection);
             ViewExtents = new Extent(min.X, min.Y, max.X, max.Y);
             Projection = targetProjection;
         }

@@ -14,6 +14,19 @@ namespace DotSpatial.Projections
     {
         private static readonly CoordinateSystemFactory Factory = new CoordinateSystemFactory();
 
+        /// <summary>
+        /// The semi-major and semi-minor axes of the ellipsoids that +ellps names, besides WGS84.
+        /// </summary>
+        private static readonly Dictionary<string, double[]> Ellipsoids = new Dictionary<string, double[]>
+        {
+            { "GRS80", new[] { 6378137, 6378137 * (1 - 1 / 298.257222101) } },
+            { "WGS72", new[] { 6378135, 6378135 * (1 - 1 / 298.26) } },
+            { "intl", new[] { 6378388, 6378388 * (1 - 1 / 297.0) } },
+            { "krass", new[] { 6378245, 6378245 * (1 - 1 / 298.3) } },
+            { "clrk66", new[] { 6378206.4, 6356583.8 } },
+            { "bessel", new[] { 6377397.155, 6377397.155 * (1 - 1 / 299.1528128) } }
+        };
+
         static ProjectionInfo()
         {
             ProjectionsRegistry.Register("Quartic_Authalic", typeof(QuarticAuthalic));
@@ -61,7 +74,7 @@ namespace DotSpatial.Projections
 
         /// <summary>
         /// Reads +proj=longlat (latlong), merc, tmerc and utm on WGS 84, or on the ellipsoid of +a
-        /// and +b, which is then used for the projection only, with no datum shift.
+        /// and +b or of a name in Ellipsoids, which is then used for the projection only, with no datum shift.
         /// </summary>
         public static ProjectionInfo FromProj4String(string proj4String)
         {
@@ -73,18 +86,18 @@ namespace DotSpatial.Projections
             }
             double Get(string key, double value) => p.TryGetValue(key, out string s) ? double.Parse(s, CultureInfo.InvariantCulture) : value;
 
-            foreach (string key in new[] { "ellps", "datum" })
-            {
-                if (p.TryGetValue(key, out string name) && name != "WGS84") throw new NotSupportedException("+" + key + "=" + name + " is not supported.");
-            }
+            var wgs84 = (GeographicCoordinateSystem)KnownCoordinateSystems.Geographic.World.WGS1984.System;
+            double[] axes = { wgs84.HorizontalDatum.Ellipsoid.SemiMajorAxis, wgs84.HorizontalDatum.Ellipsoid.SemiMinorAxis };
+            if (p.TryGetValue("ellps", out string ellps) && ellps != "WGS84" && !Ellipsoids.TryGetValue(ellps, out axes)) throw new NotSupportedException("+ellps=" + ellps + " is not supported.");
+            if (p.TryGetValue("datum", out string datum) && datum != "WGS84") throw new NotSupportedException("+datum=" + datum + " is not supported.");
+            if (p.TryGetValue("towgs84", out string shift) && Array.Exists(shift.Split(','), v => double.Parse(v, CultureInfo.InvariantCulture) != 0)) throw new NotSupportedException("+towgs84=" + shift + " is not supported.");
             if (p.TryGetValue("units", out string units) && units != "m") throw new NotSupportedException("+units=" + units + " is not supported.");
 
-            var wgs84 = (GeographicCoordinateSystem)KnownCoordinateSystems.Geographic.World.WGS1984.System;
             p.TryGetValue("proj", out string proj);
             if (proj == "longlat" || proj == "latlong") return new ProjectionInfo(wgs84);
 
-            double a = Get("a", wgs84.HorizontalDatum.Ellipsoid.SemiMajorAxis);
-            double b = Get("b", p.ContainsKey("a") ? a : wgs84.HorizontalDatum.Ellipsoid.SemiMinorAxis);
+            double a = Get("a", axes[0]);
+            double b = Get("b", p.ContainsKey("a") ? a : axes[1]);
             double k = Get("k", Get("k_0", 1));
             double lon0 = Get("lon_0", 0);
             double y0 = Get("y_0", 0);
