@@ -92,7 +92,11 @@ namespace Tests
                 Assert.False(layer.ReplaceShape("missing", Square(5, 5, 1), false));
                 Assert.Same(replacement, layer.Find("first"));
                 Assert.Same(replacement, layer.EditShape);
-                Assert.True(layer.RemoveShape(replacement, false));
+                Assert.True(layer.ReplaceShape("first", first, false));
+                Assert.Null(layer.EditShape);
+                Assert.False(replacement.EditMode);
+                layer.EditShape = first;
+                Assert.True(layer.RemoveShape(first, false));
                 Assert.Null(layer.EditShape);
                 Assert.False(layer.RemoveShape("first", false));
 
@@ -147,6 +151,9 @@ namespace Tests
                 var circle = new CanvasCircle(new Coordinate(10, 0), 1000);
                 layer.AddShape(polygon, false);
                 layer.AddShape(circle, false);
+                circle.RecalculateCoordinates(WebMercator);
+                Assert.Equal(1113194.91, circle.Coordinates[0].X, 0);
+                circle.RecalculateCoordinates();
                 layer.Reproject(WebMercator);
                 Assert.Equal(1113194.91, polygon.Coordinates[1].X, 2);
                 Assert.Equal(0, polygon.Coordinates[1].Y, 2);

@@ -42,6 +42,7 @@ namespace Tests
                 Assert.Equal(FunctionMode.Canvas, host.Map.FunctionMode);
                 Assert.False(function.Enabled);
                 Assert.Equal(new Coordinate(30, 15), point.Coordinates[0]);
+                Assert.False(host.Map.IsBusy);
             }
         }
 
@@ -72,6 +73,7 @@ namespace Tests
                 Assert.Equal(new Coordinate(20, 10), circle.Center);
                 Assert.Equal(radius, circle.Radius);
                 Assert.Equal(360, circle.Coordinates.Count);
+                Assert.False(host.Map.IsBusy);
                 Assert.Equal(radius, ALG.Instance.GetDist(circle.Center, circle.Coordinates[90], ALG.Instance.Wgs84), 0);
                 Assert.Equal(FunctionMode.Canvas, host.Map.FunctionMode);
             }
@@ -86,7 +88,9 @@ namespace Tests
                 ICanvasShape drawn = null;
                 function.Drawed += shape => drawn = shape;
                 host.Map.ActivateMapFunction(function);
-                host.Click(new Point(100, 150));
+                // A double click on the first corner closes nothing.
+                host.DoubleClick(new Point(100, 150));
+                Assert.Empty(host.Map.MapFrame.CanvasLayer.Shapes);
                 host.Click(new Point(300, 150));
                 host.Click(new Point(350, 20));
                 host.Click(new Point(350, 20), MouseButtons.Right);
@@ -115,13 +119,15 @@ namespace Tests
                 MapCanvasLayer layer = host.Map.MapFrame.CanvasLayer;
                 var canvas = host.Map.MapFunctions.OfType<MapFunctionCanvas>().Single();
                 var selections = new List<ICanvasShape>();
-                int modified = 0;
+                int modified = 0, corners = 0;
                 ICanvasShape removed = null;
                 canvas.ShapeSelectionChanged += (oldShape, newShape) => selections.Add(newShape);
-                canvas.ShapeModified += shape => modified++;
+                canvas.ShapeModified += shape => { modified++; corners = shape.Coordinates.Count; };
                 canvas.ShapeRemoved += shape => removed = shape;
                 // Pixels (100, 150), (200, 150), (200, 50), (100, 50).
                 var polygon = new CanvasPolygon(new List<Coordinate> { new Coordinate(10, 5), new Coordinate(20, 5), new Coordinate(20, 15), new Coordinate(10, 15), new Coordinate(10, 5) }) { Editable = true };
+                // A hidden shape before it is passed over.
+                layer.AddShape(new CanvasPoint(new Coordinate(35, 2)) { Visible = false }, false);
                 layer.AddShape(polygon, false);
                 host.Map.FunctionMode = FunctionMode.Canvas;
                 host.Map.Refresh();
@@ -151,6 +157,7 @@ namespace Tests
                 host.Key(Keys.Delete);
                 Assert.Equal(new[] { new Coordinate(10, 5), new Coordinate(25, 2), new Coordinate(20, 15), new Coordinate(10, 15), new Coordinate(10, 5) }, polygon.Coordinates);
                 Assert.Equal(2, modified);
+                Assert.Equal(5, corners);
 
                 host.Click(new Point(300, 100));
                 Assert.Equal(new[] { polygon, null }, selections);
@@ -161,7 +168,7 @@ namespace Tests
                 host.Click(new Point(150, 100));
                 host.Key(Keys.Delete);
                 Assert.Same(polygon, removed);
-                Assert.Empty(layer.Shapes);
+                Assert.DoesNotContain(polygon, layer.Shapes);
             }
         }
 

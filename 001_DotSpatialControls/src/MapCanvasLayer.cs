@@ -217,6 +217,9 @@ namespace DotSpatial.Controls
                     ((CanvasCircle)shape).RecalculateCoordinates(null);
                 }
                 if (shape.EditMode) EditShape = shape;
+                // The replaced shape no longer stays the edit or hit shape.
+                else if (EditShape != null && EditShape.Key.Equals(key)) EditShape = null;
+                if (HitShape != null && HitShape.Key.Equals(key) && HitShape != shape) HitShape = null;
                 if (refresh) Refresh();
             }
             return result;
@@ -242,12 +245,13 @@ namespace DotSpatial.Controls
             bool result = false;
             if (shapes.ContainsKey(key))
             {
-                // The edit shape is released before removal, so EditShape never points at a shape
+                // The edit and hit shapes are released before removal, so neither points at a shape
                 // that is no longer in the layer.
                 if (EditShape != null && EditShape.Key.Equals(key))
                 {
                     EditShape = null;
                 }
+                if (HitShape != null && HitShape.Key.Equals(key)) HitShape = null;
                 result = shapes.Remove(key);
                 if (refresh) Refresh();
             }
@@ -293,7 +297,7 @@ namespace DotSpatial.Controls
             if (shapes.Count > 0)
             {
                 shapes.Clear();
-                // HitShape is not reset here and may still reference a removed shape.
+                HitShape = null;
                 EditShape = null;
                 Refresh();
             }

@@ -100,13 +100,13 @@ namespace DotSpatial.Controls
                     {
                         if (!shape.Visible)
                         {
-                            // Returns at the first hidden or non-editable shape, so shapes after
-                            // it are never hit-tested on this move.
-                            canvasLayer.HitShape = null; Map.Cursor = Cursors.Default; return;
+                            // A hidden or non-editable shape counts as a miss, and the shapes
+                            // after it are still hit-tested.
+                            canvasLayer.HitShape = null; Map.Cursor = Cursors.Default; continue;
                         }
                         if (!shape.Editable)
                         {
-                            canvasLayer.HitShape = null; Map.Cursor = Cursors.Default; return;
+                            canvasLayer.HitShape = null; Map.Cursor = Cursors.Default; continue;
                         }
 
                         int nHit;
@@ -393,10 +393,10 @@ namespace DotSpatial.Controls
                         // with a selected node are removed entirely.
                         if (editShape.Type == CanvasShapeType.Polygon || editShape.Type == CanvasShapeType.PolyLine)
                         {
-                            // ShapeModified fires before the vertex is removed, so handlers see
-                            // the coordinates as they were.
-                            ShapeModified?.Invoke(editShape);
+                            // ShapeModified fires after the vertex is removed, so handlers see
+                            // the new coordinates.
                             editShape.RemoveCoordinate(editShape.SelectedNodeIndex);
+                            ShapeModified?.Invoke(editShape);
                             Map.Invalidate();
                         }
                         else

@@ -184,6 +184,7 @@ namespace DotSpatial.Controls
                     ClassificationId=ClassificationId
                 };
                 Map.MapFrame.CanvasLayer.AddShape(canvasShape, true);
+                Map.IsBusy = false;
                 if (Map.FunctionMode != FunctionMode.Canvas) Map.FunctionMode = FunctionMode.Canvas;
                 Drawed?.Invoke(canvasShape);
             }

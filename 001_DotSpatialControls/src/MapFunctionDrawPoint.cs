@@ -116,7 +116,7 @@ namespace DotSpatial.Controls
             if (e.Button == MouseButtons.Left)
             {
                 _isDrawing = true;
-                // IsBusy is set on press, and this class never resets it.
+                // IsBusy is set on press and cleared on release.
                 Map.IsBusy = true;
                 _point = e.Location;
                 Map.Invalidate();
@@ -143,6 +143,7 @@ namespace DotSpatial.Controls
                     ClassificationId = ClassificationId
                 };
                 Map.MapFrame.CanvasLayer.AddShape(canvasShape, true);
+                Map.IsBusy = false;
                 // Hands control to the canvas function so the new shape can be edited right away.
                 if (Map.FunctionMode != FunctionMode.Canvas) Map.FunctionMode = FunctionMode.Canvas;
                 Drawed?.Invoke(canvasShape);

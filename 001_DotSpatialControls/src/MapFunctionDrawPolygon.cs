@@ -226,7 +226,13 @@ namespace DotSpatial.Controls
 
         protected override void OnMouseDoubleClick(GeoMouseArgs e)
         {
-            if (e.Button == System.Windows.Forms.MouseButtons.Left)
+            if (e.Button == System.Windows.Forms.MouseButtons.Left && _coordinates.Distinct().Count() < 3)
+            {
+                // Fewer than three distinct corners make no polygon: drawing goes on, and the
+                // mouse-up that follows adds no corner.
+                _upIsDoubleClick = true;
+            }
+            else if (e.Button == System.Windows.Forms.MouseButtons.Left)
             {
                 _drawing = false;
                 _upIsDoubleClick = true;

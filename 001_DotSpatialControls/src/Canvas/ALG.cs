@@ -341,6 +341,8 @@ namespace DotSpatial.Controls.Canvas
             g.Transform = newM;
             g.DrawString(s, font, brush, point, format);
             g.Transform = oldM;
+            oldM.Dispose();
+            newM.Dispose();
         }
 
         private double CalcDistanceByMeter(double lng1, double lat1, double lng2, double lat2)

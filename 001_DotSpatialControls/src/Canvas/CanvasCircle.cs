@@ -67,7 +67,7 @@ namespace DotSpatial.Controls.Canvas
             if (!isContain && Extent.Contains(tp))
             {
                 isContain = ALG.Instance.PointInCircle(Center, Radius, tp, Layer.Projection);
-                location = 0;
+                location = isContain ? 0 : -1;
             }
 
             return isContain;
@@ -163,8 +163,8 @@ namespace DotSpatial.Controls.Canvas
             return json;
         }
         /// <summary>
-        /// Nodes, Styles, Layer and the Center instance are shared with the original, and
-        /// Coordinates is not carried over.
+        /// Styles, Layer and the Center instance are shared with the original, Nodes is a new
+        /// list, and Coordinates is not carried over.
         /// </summary>
         public override ICanvasShape Copy()
         {
@@ -177,7 +177,7 @@ namespace DotSpatial.Controls.Canvas
                 Hit = Hit,
                 Editable = Editable,
                 EditMode = EditMode,
-                Nodes = Nodes,
+                Nodes = new List<CanvasNode>(Nodes),
                 SelectedNodeIndex = SelectedNodeIndex,
                 Styles = Styles,
                 Tag = Tag,
@@ -207,7 +207,7 @@ namespace DotSpatial.Controls.Canvas
         }
 
         /// <summary>
-        /// The ring is built in WGS84 so the radius is a ground distance, then projected back.
+        /// The ring is built in WGS84 so the radius is a ground distance, then projected to prj.
         /// Throws when both prj and Layer.Projection are null.
         /// </summary>
         public void RecalculateCoordinates(ProjectionInfo prj = null)
@@ -221,7 +221,7 @@ namespace DotSpatial.Controls.Canvas
             Coordinates.Clear();
             for (var i = 0; i < points.Count; i++)
             {
-                Coordinates.Add(ALG.Instance.ReProjectCoordinate(points[i], ALG.Instance.Wgs84, Layer.Projection));
+                Coordinates.Add(ALG.Instance.ReProjectCoordinate(points[i], ALG.Instance.Wgs84, prj));
             }
 
             RecalculateExtent();

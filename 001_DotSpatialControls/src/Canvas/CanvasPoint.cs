@@ -126,7 +126,7 @@ namespace DotSpatial.Controls.Canvas
         }
 
         /// <summary>
-        /// Only the coordinate is copied; Image, Nodes and Styles are shared.
+        /// The coordinate and the node list are copied; Image and Styles are shared.
         /// </summary>
         public override ICanvasShape Copy()
         {
@@ -140,7 +140,7 @@ namespace DotSpatial.Controls.Canvas
                 Hit = Hit,
                 Editable = Editable,
                 EditMode = EditMode,
-                Nodes = Nodes,
+                Nodes = new List<CanvasNode>(Nodes),
                 OffsetX = OffsetX,
                 OffsetY = OffsetY,
                 SelectedNodeIndex = SelectedNodeIndex,

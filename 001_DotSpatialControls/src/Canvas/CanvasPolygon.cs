@@ -165,8 +165,8 @@ namespace DotSpatial.Controls.Canvas
         }
 
         /// <summary>
-        /// Coordinates are deep copied, but Nodes, Styles and Layer are shared with the source
-        /// shape.
+        /// Coordinates are deep copied and Nodes is a new list, but Styles and Layer are shared
+        /// with the source shape.
         /// </summary>
         public override ICanvasShape Copy()
         {
@@ -184,7 +184,7 @@ namespace DotSpatial.Controls.Canvas
                 Hit = Hit,
                 Editable = Editable,
                 EditMode = EditMode,
-                Nodes = Nodes,
+                Nodes = new List<CanvasNode>(Nodes),
                 SelectedNodeIndex = SelectedNodeIndex,
                 Styles = Styles,
                 Tag = Tag,
