@@ -162,7 +162,7 @@ namespace DotSpatial.Controls
                         {
                             if (!_busyset)
                             {
-                                base.Map.IsBusy = true;
+                                Map.IsBusy = true;
                                 _busyset = true;
                             }
 

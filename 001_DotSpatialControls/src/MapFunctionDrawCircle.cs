@@ -87,12 +87,10 @@ namespace DotSpatial.Controls
         protected override void OnDraw(MapDrawArgs e)
         {
             #region Center Point
-            Point empty = Point.Empty;
-            if (!empty.Equals(_center))
+            if (!_center.IsEmpty)
             {
                 e.Graphics.FillEllipse(nodeBrush, new Rectangle(_center.X - 3, _center.Y - 3, 6, 6));
-                empty = Point.Empty;
-                if (!empty.Equals(_current))
+                if (!_current.IsEmpty)
                 {
                     // The radius is measured in map coordinates, and the outline is then built
                     // around the centre in WGS84. Dividing by 1000 gives kilometres, so a radius

@@ -79,10 +79,9 @@ namespace DotSpatial.Controls
         protected override void OnDraw(MapDrawArgs e)
         {
 
-            Point emptyPoint = Point.Empty;
             // Point.Empty doubles as "nothing to draw", so a point placed exactly at pixel (0,0)
             // is not previewed.
-            if (!emptyPoint.Equals(_point))
+            if (!_point.IsEmpty)
             {
                 if (ButtonImage != null)
                 {

@@ -241,7 +241,7 @@ namespace DotSpatial.Controls
                 _coordinates.Add(_coordinates[0]);
                 ICanvasShape polygon = new CanvasPolygon(_coordinates) { Editable = true, EditMode = true, ClassificationId = ClassificationId };
                 Map.MapFrame.CanvasLayer.AddShape(polygon, true);
-                if (!(Map.FunctionMode == FunctionMode.Canvas))
+                if (Map.FunctionMode != FunctionMode.Canvas)
                     Map.FunctionMode = FunctionMode.Canvas;
                 Drawed?.Invoke(polygon);
                 // A fresh list is created instead of clearing, because the old list now belongs to

@@ -142,8 +142,7 @@ namespace DotSpatial.Controls.Canvas
             // Contains is false for points on the boundary.
             LinearRing pts = new LinearRing(coordinates);
             Polygon poly = new Polygon(pts);
-            bool gets = poly.Contains(new GeometryFactory().CreatePoint(point));
-            return gets;
+            return poly.Contains(new GeometryFactory().CreatePoint(point));
         }
 
         /// <summary>
@@ -299,7 +298,6 @@ namespace DotSpatial.Controls.Canvas
 
             distr = distr + " " + disUnit;
 
-            SizeF strSize = g.MeasureString(distr, font);
             PointF pointCenter = new PointF((float)(p1.X + p2.X) / 2, (float)(p1.Y + p2.Y) / 2);
 
             DrawString(g, distr, font, brush, pointCenter, sf, (float)angle);
@@ -326,7 +324,6 @@ namespace DotSpatial.Controls.Canvas
 
                 temp = temp + " " + areaUnit;
 
-                SizeF strSize = g.MeasureString(temp, font);
                 DrawString(g, temp, font, brush, center, sf, 0);
             }
         }

@@ -79,18 +79,15 @@ namespace DotSpatial.Controls.Canvas
             var points = ApproximatePoints(e);
             if (points != null && points.Length > 2)
             {
-                using (var myBrush = new SolidBrush(Color.FromArgb((int)Styles.Transparency, Styles.FillColor)))
+                using (var myBrush = new SolidBrush(Color.FromArgb(Styles.Transparency, Styles.FillColor)))
                 {
                     e.Device.FillPolygon(myBrush, points);
-                    myBrush.Dispose();
                 }
 
                 var color = EditMode ? Styles.EditStrokeColor : Styles.StrokeColor;
-                var pen = new Pen(color, Styles.StrokeWidth) { DashStyle = Styles.DashStyle };
-                using (var p = pen)
+                using (var p = new Pen(color, Styles.StrokeWidth) { DashStyle = Styles.DashStyle })
                 {
                     e.Device.DrawPolygon(p, points);
-                    p.Dispose();
                 }
 
                 // Nodes are rebuilt from the current view on every draw: Nodes[0] is the center
@@ -128,11 +125,9 @@ namespace DotSpatial.Controls.Canvas
                         // Drawn 15 px above the midpoint of the radius line, e.g. Radius 2500
                         // shows "2.50 km".
                         e.Device.DrawString((Radius / 1000).ToString("f2") + " km", Layer.LabelFont, Brushes.Black, (Nodes[0].Point.X + Nodes[1].Point.X) / 2, (Nodes[0].Point.Y + Nodes[1].Point.Y) / 2 - 15);
-                        Pen p = new Pen(Color.Black) { DashStyle = DashStyle.Dash };
-                        using (Pen nodePen = p)
+                        using (Pen nodePen = new Pen(Color.Black) { DashStyle = DashStyle.Dash })
                         {
                             e.Device.DrawLine(nodePen, Nodes[0].Point, Nodes[1].Point);
-                            nodePen.Dispose();
                         }
                     }
                 }
@@ -159,8 +154,7 @@ namespace DotSpatial.Controls.Canvas
             var dic = new Dictionary<string, object> { { "radius", Radius / 1000} };
             var feature = new GeoFeature(geometry, dic);
             var collection = new GeoFeatureCollection(new[] { feature });
-            var json = JsonConvert.SerializeObject(collection);
-            return json;
+            return JsonConvert.SerializeObject(collection);
         }
         /// <summary>
         /// Styles, Layer and the Center instance are shared with the original, Nodes is a new

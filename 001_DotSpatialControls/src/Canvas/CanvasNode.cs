@@ -54,8 +54,7 @@ namespace DotSpatial.Controls.Canvas
                 lineWidth = 2;
             }
 
-            var pen = new Pen(color, lineWidth);
-            using (var p = pen)
+            using (var p = new Pen(color, lineWidth))
             {
                 if (State == ShapeNodeState.Insert)
                 {
@@ -67,8 +66,6 @@ namespace DotSpatial.Controls.Canvas
                     g.FillRectangle(Brushes.White, GetBound());
                     g.DrawRectangle(p, GetBound());
                 }
-
-                p.Dispose();
             }
         }
 

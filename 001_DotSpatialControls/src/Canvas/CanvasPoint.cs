@@ -88,14 +88,12 @@ namespace DotSpatial.Controls.Canvas
                 using (var myBrush = new SolidBrush(Styles.FillColor))
                 {
                     e.Device.FillEllipse(myBrush, bounds);
-                    myBrush.Dispose();
                 }
 
                 var color = EditMode ? Styles.EditStrokeColor : Styles.StrokeColor;
                 using (Pen p = new Pen(color, Styles.StrokeWidth))
                 {
                     e.Device.DrawEllipse(p, bounds);
-                    p.Dispose();
                 }
             }
 

@@ -30,7 +30,7 @@ namespace DotSpatial.Controls.Canvas
         {
             location = -1;
             bool flag = false;
-            Coordinate coord = ((IProj)Layer.MapFrame).PixelToProj(position);
+            Coordinate coord = Layer.MapFrame.PixelToProj(position);
             if (EditMode)
             {
                 foreach (CanvasNode node in Nodes)
@@ -90,12 +90,10 @@ namespace DotSpatial.Controls.Canvas
                 using (SolidBrush brush = new SolidBrush(Color.FromArgb(Styles.Transparency, Styles.FillColor)))
                 {
                     e.Device.FillPolygon(brush, nodesArray);
-                    brush.Dispose();
                 }
                 using (Pen pen = new Pen(EditMode ? Styles.EditStrokeColor : Styles.StrokeColor, Styles.StrokeWidth) { DashStyle = Styles.DashStyle })
                 {
                     e.Device.DrawPolygon(pen, nodesArray);
-                    pen.Dispose();
                 }
 
                 for (int i = 0; i < Nodes.Count; i++)
@@ -160,8 +158,7 @@ namespace DotSpatial.Controls.Canvas
             GeoFeatureCollection fc = new GeoFeatureCollection(new GeoFeature[] {feature});
             // Properties are left out of the output when empty, because of
             // ShouldSerializeproperties.
-            string s = JsonConvert.SerializeObject(fc);
-            return s;
+            return JsonConvert.SerializeObject(fc);
         }
 
         /// <summary>
@@ -175,7 +172,7 @@ namespace DotSpatial.Controls.Canvas
             {
                 newCoordinates.Add(new Coordinate(coordinate.X, coordinate.Y));
             }
-            CanvasPolygon pg = new CanvasPolygon(newCoordinates)
+            return new CanvasPolygon(newCoordinates)
             {
                 ClassificationId = ClassificationId,
                 Layer = Layer,
@@ -192,7 +189,6 @@ namespace DotSpatial.Controls.Canvas
                 Type = Type,
                 Visible = Visible
             };
-            return pg;
         }
 
         /// <summary>
