@@ -309,9 +309,9 @@ namespace DotSpatial.Controls
         public void Reproject(ProjectionInfo targetProjection)
         {
             // Every shape must also implement IProjection, or the cast throws.
-            foreach (ICanvasShape dynmaicObject in shapes.Values)
+            foreach (ICanvasShape shape in shapes.Values)
             {
-                ((IProjection)dynmaicObject).ReProjection(targetProjection);
+                ((IProjection)shape).ReProjection(targetProjection);
             }
         }
         /// <summary>
@@ -322,22 +322,22 @@ namespace DotSpatial.Controls
         {
             // Draw order is regions, then polylines, then points, so points and lines stay on top
             // of filled areas. Only visible shapes whose extent meets the view are drawn.
-            IEnumerable<ICanvasShape> allRegionLayers = shapes.Values.Where(s => s.Type.Equals(CanvasShapeType.Polygon) || s.Type.Equals(CanvasShapeType.Cirlce) || s.Type.Equals(CanvasShapeType.Rectangle));
-            foreach (ICanvasShape regionLayer in allRegionLayers)
+            IEnumerable<ICanvasShape> regionShapes = shapes.Values.Where(s => s.Type.Equals(CanvasShapeType.Polygon) || s.Type.Equals(CanvasShapeType.Cirlce) || s.Type.Equals(CanvasShapeType.Rectangle));
+            foreach (ICanvasShape regionShape in regionShapes)
             {
-                if (regionLayer.Visible && e.GeographicExtents.Intersects(regionLayer.Extent)) regionLayer.Draw(e);
+                if (regionShape.Visible && e.GeographicExtents.Intersects(regionShape.Extent)) regionShape.Draw(e);
             }
 
-            IEnumerable<ICanvasShape> allPolyLineLayers = shapes.Values.Where(s => s.Type.Equals(CanvasShapeType.PolyLine));
-            foreach (ICanvasShape polyLineLayer in allPolyLineLayers)
+            IEnumerable<ICanvasShape> polyLineShapes = shapes.Values.Where(s => s.Type.Equals(CanvasShapeType.PolyLine));
+            foreach (ICanvasShape polyLineShape in polyLineShapes)
             {
-                if (polyLineLayer.Visible && e.GeographicExtents.Intersects(polyLineLayer.Extent)) polyLineLayer.Draw(e);
+                if (polyLineShape.Visible && e.GeographicExtents.Intersects(polyLineShape.Extent)) polyLineShape.Draw(e);
             }
 
-            IEnumerable<ICanvasShape> allPointLayers = shapes.Values.Where(s => s.Type.Equals(CanvasShapeType.Point));
-            foreach (ICanvasShape pointLayer in allPointLayers)
+            IEnumerable<ICanvasShape> pointShapes = shapes.Values.Where(s => s.Type.Equals(CanvasShapeType.Point));
+            foreach (ICanvasShape pointShape in pointShapes)
             {
-                if (pointLayer.Visible && e.GeographicExtents.Intersects(pointLayer.Extent)) pointLayer.Draw(e);
+                if (pointShape.Visible && e.GeographicExtents.Intersects(pointShape.Extent)) pointShape.Draw(e);
             }
 
         }

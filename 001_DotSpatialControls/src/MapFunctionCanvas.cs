@@ -198,17 +198,17 @@ namespace DotSpatial.Controls
                 {
                     #region is hit node?
 
-                    ICanvasShape editCurvesShape = canvasLayer.EditShape;
-                    if (editCurvesShape != null)
+                    ICanvasShape editShape = canvasLayer.EditShape;
+                    if (editShape != null)
                     {
                         // Only the shape already in edit mode can have its vertices grabbed. A
                         // press elsewhere leaves the selected node unchanged.
-                        int nodeItemSelectedIndex = CanHitNode(editCurvesShape, e.Location);
+                        int nodeItemSelectedIndex = CanHitNode(editShape, e.Location);
                         if (nodeItemSelectedIndex > -1)
                         {
-                            if (editCurvesShape.SelectedNodeIndex != nodeItemSelectedIndex)
+                            if (editShape.SelectedNodeIndex != nodeItemSelectedIndex)
                             {
-                                editCurvesShape.SelectedNodeIndex = nodeItemSelectedIndex;
+                                editShape.SelectedNodeIndex = nodeItemSelectedIndex;
                                 Map.Invalidate();
                             }
                             nodePressing = true;

@@ -107,8 +107,8 @@ namespace DotSpatial.Controls
                     {
                         for (int i = 0; i < circleCoordinates.Count; i++)
                         {
-                            var reProjedCoordinate = ALG.Instance.ReProjectCoordinate(circleCoordinates[i], ALG.Instance.Wgs84, Map.Projection);
-                            Point drawPoint = Map.ProjToPixel(reProjedCoordinate);
+                            var reprojectedCoordinate = ALG.Instance.ReProjectCoordinate(circleCoordinates[i], ALG.Instance.Wgs84, Map.Projection);
+                            Point drawPoint = Map.ProjToPixel(reprojectedCoordinate);
                             drawPoints.Add(drawPoint);
                         }
                     }

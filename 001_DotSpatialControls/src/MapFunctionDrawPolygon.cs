@@ -103,10 +103,10 @@ namespace DotSpatial.Controls
                         {
                             Coordinate cord1 = _coordinates[i - 1];
                             Coordinate cord2 = _coordinates[i];
-                            double distKm = ALG.Instance.GetDist(cord1, cord2, Map.Projection);
+                            double distMeters = ALG.Instance.GetDist(cord1, cord2, Map.Projection);
                             Point ptPath1 = Map.ProjToPixel(cord1);
                             Point ptPath2 = Map.ProjToPixel(cord2);
-                            ALG.Instance.DrawDistanceString(e.Graphics, distKm, ptPath1, ptPath2, redBrush, stringFont, 1, "m", "f2");
+                            ALG.Instance.DrawDistanceString(e.Graphics, distMeters, ptPath1, ptPath2, redBrush, stringFont, 1, "m", "f2");
                         }
 
                         // Draw area
@@ -134,10 +134,10 @@ namespace DotSpatial.Controls
                             e.Graphics.DrawLine(trackLinePen, points[points.Count - 1], _mousePosition);
                             Coordinate cord1 = Map.PixelToProj(_mousePosition);
                             Coordinate cord2 = _coordinates[_coordinates.Count - 1];
-                            double distKm = ALG.Instance.GetDist(cord1, cord2, Map.Projection);
+                            double distMeters = ALG.Instance.GetDist(cord1, cord2, Map.Projection);
                             Point ptPath1 = Map.ProjToPixel(cord1);
                             Point ptPath2 = Map.ProjToPixel(cord2);
-                            ALG.Instance.DrawDistanceString(e.Graphics, distKm, ptPath1, ptPath2, redBrush, stringFont, 1, "m", "f2");
+                            ALG.Instance.DrawDistanceString(e.Graphics, distMeters, ptPath1, ptPath2, redBrush, stringFont, 1, "m", "f2");
                         }
 
                         // The closing line back to the first corner and the fill only make sense
@@ -147,10 +147,10 @@ namespace DotSpatial.Controls
                             e.Graphics.DrawLine(trackLinePen, points[0], _mousePosition);
                             Coordinate cord1 = Map.PixelToProj(_mousePosition);
                             Coordinate cord2 = _coordinates[0];
-                            double distKm = ALG.Instance.GetDist(cord1, cord2, Map.Projection);
+                            double distMeters = ALG.Instance.GetDist(cord1, cord2, Map.Projection);
                             Point ptPath1 = Map.ProjToPixel(cord1);
                             Point ptPath2 = Map.ProjToPixel(cord2);
-                            ALG.Instance.DrawDistanceString(e.Graphics, distKm, ptPath1, ptPath2, redBrush, stringFont, 1, "m", "f2");
+                            ALG.Instance.DrawDistanceString(e.Graphics, distMeters, ptPath1, ptPath2, redBrush, stringFont, 1, "m", "f2");
                             Point[] pointsArr = new Point[points.Count + 1];
                             points.ToArray().CopyTo(pointsArr, 0);
                             pointsArr[points.Count] = _mousePosition;

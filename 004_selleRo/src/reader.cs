@@ -11,7 +11,7 @@ namespace selleRo
         /// </summary>
         public static List<string> loadAsciiToStringList(string inputFile, bool ignoreFirstLine)
         {
-            List<string> belmetoFiles = new List<string>();
+            List<string> lines = new List<string>();
             try
             {
                 // The two blocks are exclusive on ignoreFirstLine, so the file is read at most
@@ -24,7 +24,7 @@ namespace selleRo
                         // untrimmed.
                         if (item.Trim().Length > 0)
                         {
-                            belmetoFiles.Add(item);
+                            lines.Add(item);
                         }
                     }
                 }
@@ -39,12 +39,12 @@ namespace selleRo
                         {
                             if (item.Trim().Length > 0)
                             {
-                                belmetoFiles.Add(item);
+                                lines.Add(item);
                             }
                         }
                     }
                 }
-                return belmetoFiles;
+                return lines;
             }
             catch (System.Exception)
             {

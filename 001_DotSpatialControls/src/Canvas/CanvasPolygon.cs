@@ -29,7 +29,7 @@ namespace DotSpatial.Controls.Canvas
         public override bool Contains(Point position, out int location)
         {
             location = -1;
-            bool flag = false;
+            bool isContain = false;
             Coordinate coord = Layer.MapFrame.PixelToProj(position);
             if (EditMode)
             {
@@ -37,7 +37,7 @@ namespace DotSpatial.Controls.Canvas
                 {
                     if (node.GetBound().Contains(position))
                     {
-                        flag = true;
+                        isContain = true;
                         location = 1;
                         break;
                     }
@@ -45,7 +45,7 @@ namespace DotSpatial.Controls.Canvas
 
                 // Insert handles sit at the midpoint of each pair of nodes next to each other, as
                 // 10 by 10 pixel boxes. For example, nodes (0,0) and (20,10) give a box at (5,0).
-                if (!flag)
+                if (!isContain)
                 {
                     for (int ix = 0; ix < Nodes.Count; ix++)
                     {
@@ -56,7 +56,7 @@ namespace DotSpatial.Controls.Canvas
                             Rectangle insertRect = new Rectangle(cx - 5, cy - 5, 10, 10);
                             if (insertRect.Contains(position))
                             {
-                                flag = true;
+                                isContain = true;
                                 location = 2;
                                 break;
                             }
@@ -66,15 +66,15 @@ namespace DotSpatial.Controls.Canvas
             }
 
             // The extent check is a cheap test before the full point-in-polygon test.
-            if (!flag && Extent.Contains(coord))
+            if (!isContain && Extent.Contains(coord))
             {
-                flag = ALG.Instance.PointInPolygon(Coordinates.ToArray(), coord);
+                isContain = ALG.Instance.PointInPolygon(Coordinates.ToArray(), coord);
                 // location is 0 even when the point is in the extent but outside the polygon; in
                 // that case the method returns false.
                 location = 0;
             }
 
-            return flag;
+            return isContain;
         }
 
         /// <summary>

@@ -123,7 +123,7 @@ namespace DotSpatial.Controls.Canvas
         /// </summary>
         public bool RemoveCoordinate(int index)
         {
-            bool flag = false;
+            bool removed = false;
             if (Coordinates.Count > 4)
             {
                 if (index > -1 && index < Coordinates.Count)
@@ -140,12 +140,12 @@ namespace DotSpatial.Controls.Canvas
                     {
                         Coordinates.RemoveAt(index);
                     }
-                    flag = true;
+                    removed = true;
                     SelectedNodeIndex = -1;
                     RecalculateExtent();
                 }
             }
-            return flag;
+            return removed;
         }
 
         public abstract string ToGeoJson(ProjectionInfo targetProjection);
