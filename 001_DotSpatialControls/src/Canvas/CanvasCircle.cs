@@ -46,10 +46,10 @@ namespace DotSpatial.Controls.Canvas
             location = -1;
             var isContain = false;
             var tp = Layer.MapFrame.PixelToProj(position);
-            // â­‘ ç¼–è¾‘é¡¶ç‚¹ 
+            // ⭑ 编辑顶点
             if (EditMode)
             {
-                //ç¼–è¾‘çŠ¶æ€åˆ¤æ–­ç‚¹æ˜¯å¦åœ¨é¡¶ç‚¹ä¸Šï¼Œå‘ˆçº¢è‰²æ ‡è®°
+                //编辑状态判断点是否在顶点上，呈红色标记
                 foreach (var node in Nodes)
                 {
                     // Handles are tested in pixels against the bounds from the last draw.
@@ -144,7 +144,7 @@ namespace DotSpatial.Controls.Canvas
             double lat = Center.Y;
             if (!Layer.Projection.Equals(targetProjection))
             {
-                // éœ€è¦åæŠ•å½±ä¸ºWGS84
+                // 需要反投影为WGS84
                 var tempcoor = ALG.Instance.ReProjectCoordinate(Center, Layer.Projection, targetProjection);
                 lon = tempcoor.X;
                 lat = tempcoor.Y;
