@@ -308,10 +308,9 @@ namespace DotSpatial.Controls
         /// <param name="targetProjection"></param>
         public void Reproject(ProjectionInfo targetProjection)
         {
-            // Every shape must also implement IProjection, or the cast throws.
             foreach (ICanvasShape shape in shapes.Values)
             {
-                ((IProjection)shape).ReProjection(targetProjection);
+                shape.ReProjection(targetProjection);
             }
         }
         /// <summary>
